@@ -60,8 +60,7 @@ public class App
 {
     public static void Main()
     {
-        Stream stream = new MemoryStream();
-        try
+        using (Stream stream = new MemoryStream())
         {
             IFormatter formatter = new BinaryFormatter();
             Person person = new Person();
@@ -75,11 +74,6 @@ public class App
             stream.Position = 0;
             Person deserializedPerson = (Person) formatter.Deserialize(stream);
             Console.WriteLine("Восстановлено: {0}", deserializedPerson.name);
-        }
-        finally
-        {
-            if (stream != null)
-                stream.Dispose();
         }
     }
 }
